@@ -89,7 +89,7 @@ namespace OnlineInstaller {
         }
 
         public void GetUserCountryByZugo() {
-            string result = UserGeoLocator.GetUserCountryByZugo();
+            string result = UserGeoLocator.GetUserCountryByCaltafen();
             // An empty result is treated as no Internet access. The page then goes to the error
             // page without building the language menu.
             if (result != "") {
@@ -114,6 +114,8 @@ namespace OnlineInstaller {
             // Change text and language
             _languageLabel.Text = e.ClickedItem.Text;
             InstallSettings.Settings.Language = e.ClickedItem.Tag.ToString();
+            // The bold item moves to the language picked.
+            foreach (ToolStripItem item in _contextMenu.Items) { item.Font = new System.Drawing.Font(_languageLabel.Font, item == e.ClickedItem ? System.Drawing.FontStyle.Bold : System.Drawing.FontStyle.Regular); }
 
             // Change flag image - Select new image
             try {
@@ -145,8 +147,8 @@ namespace OnlineInstaller {
                 ToolStripMenuItem toolStripMenuItem = new ToolStripMenuItem();
                 toolStripMenuItem.Text = _languages[_languages.Keys[i]];
                 toolStripMenuItem.Font = currentFont;
-                // Bold marks the language chosen when the menu is built. Picking another item does
-                // not rebuild the menu, so the bold item does not move.
+                // Bold marks the current language; OnContextMenuItemClicked moves it to the item
+                // picked.
                 if (InstallSettings.Settings.Language == _languages.Keys[i]) { toolStripMenuItem.Font = new System.Drawing.Font(toolStripMenuItem.Font, System.Drawing.FontStyle.Bold); }
                 // The Tag holds the language code that OnContextMenuItemClicked stores as the
                 // language.

@@ -56,6 +56,10 @@ namespace OnlineInstaller
             _acceptButton.Click += (s, e) => SetAccept(!_accept);
             _acceptLabel.Click += (s, e) => SetAccept(!_accept);
 
+            // The line table below reads the text's layout. Mono lays the text out to the box's
+            // width only when the box has a handle as the text is set; Windows makes the handle on
+            // the first position query.
+            var handle = _richTextBox.Handle;
             _richTextBox.Text = ImagesResources.license;
             _richTextBox.LinkClicked += (s, e) =>
                                        {

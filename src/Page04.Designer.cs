@@ -215,7 +215,10 @@ namespace OnlineInstaller {
             this.BorderStyle = BorderStyle.None;
 
             // Configure
-            _chooseShortcutsFolder.RootFolder = Environment.SpecialFolder.Programs;
+            // Off Windows there is no Programs menu folder (Mono names it ""), and the dialog
+            // keeps its default root.
+            if (Environment.GetFolderPath(Environment.SpecialFolder.Programs) != "")
+                _chooseShortcutsFolder.RootFolder = Environment.SpecialFolder.Programs;
             _chooseShortcutsFolder.SelectedPath = InstallSettings.Settings.ShortcutsFolder;
             _chooseShortcutsFolder.Description = "Choose where should Setup place the program's shortcuts.";
         }
