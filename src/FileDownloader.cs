@@ -371,13 +371,15 @@ namespace OnlineInstaller
                 if (request != null)
                 {
                     request.AddRange(beginPos, endPos);
-                    request.BeginGetResponse(ar =>
+                    AsyncCallback readResponse = ar =>
                     {
                         response = request.EndGetResponse(ar);
                         remoteStream = response.GetResponseStream();
 
                         ProcessResponseStream(remoteStream, ref bytesProcessed, blockFileSize, ref downloadedFile);
-                    }, null);
+                    };
+                    // The response is read here, before the file below is written from it.
+                    readResponse(request.BeginGetResponse(null, null));
                 }
             }
             catch (Exception)
