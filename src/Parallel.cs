@@ -50,13 +50,14 @@ namespace OnlineInstaller
             {
                 bool res;
                 // MoveNext and Current are read together under the lock so no two workers get the
-                // same item. With fewer items than workers, only that many start, and an empty
-                // sequence starts none.
+                // same item, and Current only when there is one: past the end, an array's
+                // enumerator throws. With fewer items than workers, only that many start, and an
+                // empty sequence starts none.
                 lock (syncRoot)
                 {
                     // Get MoveNext and take a taks item while holding the lock.
                     res = enumerator.MoveNext();
-                    items[i] = enumerator.Current;
+                    if (res) items[i] = enumerator.Current;
                 }
                 if (res)
                 {
@@ -103,7 +104,7 @@ namespace OnlineInstaller
                 {
                     // Get MoveNext and take a taks item while holding the lock.
                     cont = enumerator.MoveNext();
-                    item = enumerator.Current;
+                    if (cont) item = enumerator.Current;
                 }
             }
         }
