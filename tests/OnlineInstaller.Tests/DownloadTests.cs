@@ -38,6 +38,7 @@ namespace OnlineInstaller.Tests
         [Fact]
         public void AMissingSetupShowsTheErrorPageWithTheServersMessage()
         {
+            string setupUrl = InstallSettings.Settings.SetupUrl;
             InstallSettings.Settings["SetupUrl"] = DownloadServer + "missing.exe";
             try
             {
@@ -53,7 +54,7 @@ namespace OnlineInstaller.Tests
             }
             finally
             {
-                InstallSettings.Settings.Reset();
+                InstallSettings.Settings["SetupUrl"] = setupUrl;
             }
         }
 
