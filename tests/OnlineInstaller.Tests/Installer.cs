@@ -53,14 +53,15 @@ namespace OnlineInstaller.Tests
 
         public static void Press(this object page, string control)
         {
-            var button = page.Field<Control>(control) as Button;
-            if (button != null) button.PerformClick();
-            else page.Field<Control>(control).Raise("OnClick", EventArgs.Empty);
+            var target = page.Field<Control>(control);
+            if (target is Button) ((Button)target).PerformClick();
+            else target.Raise("OnClick", EventArgs.Empty);
             Application.DoEvents();
         }
 
         /// <summary>
-        /// From the welcome page to the folder page, for a country with no offer page.
+        /// From the welcome page through the licence page: to the folder page, or to the offer page
+        /// for "us" and "ru".
         /// </summary>
         public static void GoToFolderPage(this MainForm form)
         {
