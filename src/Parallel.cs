@@ -32,7 +32,7 @@ namespace OnlineInstaller
         public static void ForEach<T>(IEnumerable<T> enumerable, int maxParallelismLevel, Action<T> action)
         {
             // This overwrites the static field, so it always holds the level from the most recent
-            // call.
+            // call; the loop below keeps to its own level.
             NumberOfParallelTasks = maxParallelismLevel;
             object syncRoot = new object();
             // A null sequence returns without starting any work.
@@ -42,11 +42,11 @@ namespace OnlineInstaller
             InvokeAsync<T> iaCall = new InvokeAsync<T>(InvokeAction<T>);
 
             // To keep API For Each thread uses own item
-            T[] items = new T[NumberOfParallelTasks];
+            T[] items = new T[maxParallelismLevel];
 
             // Keep tracks of tasks
-            List<IAsyncResult> results = new List<IAsyncResult>(NumberOfParallelTasks);
-            for (int i = 0; i < NumberOfParallelTasks; i++)
+            List<IAsyncResult> results = new List<IAsyncResult>(maxParallelismLevel);
+            for (int i = 0; i < maxParallelismLevel; i++)
             {
                 bool res;
                 // MoveNext and Current are read together under the lock so no two workers get the

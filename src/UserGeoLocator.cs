@@ -21,6 +21,8 @@ namespace OnlineInstaller
         public UserGeoLocator()
         {
             _userInfo = GetUserLocation(GetUserIP());
+            // Without an answer, the country stays unknown.
+            if (String.IsNullOrEmpty(_userInfo)) return;
             XmlDocument doc = new XmlDocument();
             // With no resolver, no external DTDs or entities are fetched while parsing the
             // response.

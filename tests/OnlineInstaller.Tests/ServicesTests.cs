@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Threading;
 using Xunit;
 
@@ -14,6 +16,22 @@ namespace OnlineInstaller.Tests
             var locator = new UserGeoLocator();
             Assert.Equal("DE", locator.CountryCode);
             Assert.Equal("Germany", locator.CountryName);
+        }
+
+        [Fact]
+        public void WithoutTheIpServicesTheCountryStaysUnknown()
+        {
+            var proxy = WebRequest.DefaultWebProxy;
+            // Nothing listens on this port of this machine.
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:9");
+            try
+            {
+                Assert.Null(new UserGeoLocator().CountryCode);
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = proxy;
+            }
         }
 
         [Fact]
@@ -34,10 +52,38 @@ namespace OnlineInstaller.Tests
         }
 
         [Fact]
+        public void TwoCallsAtOnceEachKeepTheirOwnNumberOfWorkers()
+        {
+            var begun = new ManualResetEvent(false);
+            var seen = new System.Collections.Concurrent.ConcurrentBag<int>();
+            var other = new Thread(() => Parallel.ForEach(Signal(begun), 10, item => { }));
+            Parallel.ForEach(AfterOtherCall(other, begun, 5), 2, seen.Add);
+            other.Join();
+            Assert.Equal(Enumerable.Range(0, 5), seen.OrderBy(item => item));
+        }
+
+        static IEnumerable<int> Signal(ManualResetEvent begun)
+        {
+            begun.Set();
+            yield return 0;
+        }
+
+        /// <summary>
+        /// Its first item waits until the other call, with more workers, has begun.
+        /// </summary>
+        static IEnumerable<int> AfterOtherCall(Thread other, ManualResetEvent begun, int count)
+        {
+            other.Start();
+            begun.WaitOne();
+            for (int item = 0; item < count; item++) yield return item;
+        }
+
+        [Fact]
         public void AnExceptionInTheActionReachesTheCaller()
         {
+            // More workers than items.
             var error = Assert.Throws<InvalidOperationException>(() =>
-                Parallel.ForEach(new[] { 1, 2, 3 }, 2, item => { if (item == 2) throw new InvalidOperationException("item 2"); }));
+                Parallel.ForEach(new[] { 1, 2, 3 }, 4, item => { if (item == 2) throw new InvalidOperationException("item 2"); }));
             Assert.Equal("item 2", error.Message);
         }
     }
