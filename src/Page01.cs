@@ -11,6 +11,12 @@ namespace OnlineInstaller {
         /// </summary>
         private SortedList<string, string> _languages = new SortedList<string, string>();
         private ContextMenuStrip _contextMenu = new ContextMenuStrip();
+        /// <summary>
+        /// Country codes that are also the code of a language not spoken there: Argentina, the
+        /// Bahamas, Canada, Ethiopia, Montserrat, Sierra Leone, Suriname, El Salvador and the U.S.
+        /// Virgin Islands.
+        /// </summary>
+        private static readonly string[] _countriesOfOtherLanguages = { "ar", "bs", "ca", "et", "ms", "sl", "sr", "sv", "vi" };
 
         public Page01() {
             InitializeComponent();
@@ -95,8 +101,9 @@ namespace OnlineInstaller {
             if (result != "") {
                 InstallSettings.Settings.Country = result = result.ToLower();
                 // The lowercased country code is used as a language code only when it matches a
-                // key. Otherwise the default stays, but Country is still stored.
-                if (_languages.ContainsKey(result)) { InstallSettings.Settings.Language = result; }
+                // key and names no other language than the country's. Otherwise the default stays,
+                // but Country is still stored.
+                if (_languages.ContainsKey(result) && Array.IndexOf(_countriesOfOtherLanguages, result) < 0) { InstallSettings.Settings.Language = result; }
                 CompleteLanguagesContextMenu();
             } else {
                 InstallSettings.Settings.ExceptionMessage = "No Internet access";

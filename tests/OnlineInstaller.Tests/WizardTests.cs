@@ -51,17 +51,20 @@ namespace OnlineInstaller.Tests
             }
         }
 
-        [Fact]
-        public void ACountryThatIsNoLanguageKeepsEnglish()
+        [Theory]
+        [InlineData("127.0.0.2", "us")]
+        // Canada's code is also Catalan's.
+        [InlineData("127.0.0.4", "ca")]
+        public void ACountryThatIsNoLanguageKeepsEnglish(string address, string country)
         {
-            // The table answers US for calls from 127.0.0.2.
+            // The table answers US for calls from 127.0.0.2, CA for calls from 127.0.0.4.
             var servicePoint = ServicePointManager.FindServicePoint(new Uri("http://track.caltafen.example/getCountry/"), WebRequest.DefaultWebProxy);
-            servicePoint.BindIPEndPointDelegate = (point, remote, retries) => new IPEndPoint(IPAddress.Parse("127.0.0.2"), 0);
+            servicePoint.BindIPEndPointDelegate = (point, remote, retries) => new IPEndPoint(IPAddress.Parse(address), 0);
             try
             {
                 using (var form = Installer.Start())
                 {
-                    Assert.Equal("us", InstallSettings.Settings.Country);
+                    Assert.Equal(country, InstallSettings.Settings.Country);
                     Assert.Equal("en", InstallSettings.Settings.Language);
                     Assert.Equal("English", form.Page<Page01>().Field<Label>("_languageLabel").Text);
                 }
