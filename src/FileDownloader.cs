@@ -13,7 +13,7 @@ namespace OnlineInstaller
     /// </summary>
     public class FileDownloader
     {
-        private readonly int _threadCount;
+        private int _threadCount;
         private bool _canResume;
         private int _fileSize;
         private int _partSize;
@@ -56,6 +56,7 @@ namespace OnlineInstaller
         /// <param name="threadCount">The thread count.</param>
         public void Init(int threadCount)
         {
+            _threadCount = threadCount;
             DownloadStatusMessage("Getting http headers.");
             GetFileHeaders();
 
@@ -89,7 +90,8 @@ namespace OnlineInstaller
                     acceptRanges = response.Headers["Accept-Ranges"];
                 }
                 
-                if (!String.IsNullOrEmpty(acceptRanges) && !acceptRanges.Contains("none"))
+                // Parts need the file's size.
+                if (_fileSize > 0 && !String.IsNullOrEmpty(acceptRanges) && !acceptRanges.Contains("none"))
                 {
                     _canResume = true;
                 }
@@ -165,6 +167,7 @@ namespace OnlineInstaller
 
         void webClient_DownloadFileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
         {
+            ((WebClient)sender).Dispose();
             if (e.Error != null || e.Cancelled)
             {
                 if (File.Exists(ResultFileName)) File.Delete(ResultFileName);
@@ -377,13 +380,17 @@ namespace OnlineInstaller
                         remoteStream = response.GetResponseStream();
 
                         ProcessResponseStream(remoteStream, ref bytesProcessed, blockFileSize, ref downloadedFile);
+                        if (bytesProcessed < blockFileSize) throw new IOException("The connection closed before the whole part was received.");
                     };
                     // The response is read here, before the file below is written from it.
                     readResponse(request.BeginGetResponse(null, null));
                 }
             }
-            catch (Exception)
+            catch (Exception exception)
             {
+                // A failed or short part writes no file.
+                DownloadException(this, exception.Message);
+                return bytesProcessed;
             }
             finally
             {
@@ -440,6 +447,8 @@ namespace OnlineInstaller
 
 
                         ProcessResponseStream(remoteStream, ref byteCount, blockFileSize, ref downloadedFile);
+                        // A short part is an error, so it is tried again and never written padded.
+                        if (byteCount < blockFileSize) throw new IOException("The connection closed before the whole part was received.");
 
                         ProgressIncreased(blockFileSize);
 

@@ -68,6 +68,25 @@ namespace OnlineInstaller.Tests
         }
 
         [Fact]
+        public void APartThatComesShortIsAnErrorAndNoFileIsMade()
+        {
+            Serve("shrunk.bin", 700 * 1024);
+            var downloader = new FileDownloader(DownloadServer + "shrunk.bin");
+            string error = null;
+            bool completed = false;
+            downloader.DownloadStatusMessage += message => { };
+            downloader.DownloadProgressChanged += percentage => { };
+            downloader.DownloadException += (sender, message) => error = message;
+            downloader.DownloadFileCompleted += fileName => completed = true;
+            downloader.Init();
+            // The served file shrinks after its headers were read, so its last part comes short.
+            Serve("shrunk.bin", 600 * 1024);
+            downloader.StartDownload();
+            Assert.NotNull(error);
+            Assert.False(completed);
+        }
+
+        [Fact]
         public void APartAlreadyOnDiskIsKeptForResume()
         {
             byte[] served = Serve("resumed.bin", 600 * 1024);
