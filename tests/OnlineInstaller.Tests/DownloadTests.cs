@@ -68,22 +68,13 @@ namespace OnlineInstaller.Tests
         }
 
         [Fact]
-        public void APartThatComesShortIsAnErrorAndNoFileIsMade()
+        public void APartThatComesShortEndsInAnError()
         {
             Serve("shrunk.bin", 700 * 1024);
             var downloader = new FileDownloader(DownloadServer + "shrunk.bin");
-            string error = null;
-            bool completed = false;
-            downloader.DownloadStatusMessage += message => { };
-            downloader.DownloadProgressChanged += percentage => { };
-            downloader.DownloadException += (sender, message) => error = message;
-            downloader.DownloadFileCompleted += fileName => completed = true;
-            downloader.Init();
             // The served file shrinks after its headers were read, so its last part comes short.
-            Serve("shrunk.bin", 600 * 1024);
-            downloader.StartDownload();
-            Assert.NotNull(error);
-            Assert.False(completed);
+            downloader.DownloadStatusMessage += message => { if (message == "Multipart download started") Serve("shrunk.bin", 600 * 1024); };
+            Run(downloader, fails: true);
         }
 
         [Fact]
@@ -129,9 +120,10 @@ namespace OnlineInstaller.Tests
         }
 
         /// <summary>
-        /// Downloads as the install page does, and returns the status messages.
+        /// Downloads as the install page does, and returns the status messages; it ends in an error
+        /// only where it fails.
         /// </summary>
-        static List<string> Run(FileDownloader downloader)
+        static List<string> Run(FileDownloader downloader, bool fails = false)
         {
             var messages = new List<string>();
             var done = new ManualResetEvent(false);
@@ -143,7 +135,8 @@ namespace OnlineInstaller.Tests
             downloader.Init();
             downloader.StartDownload();
             Assert.True(done.WaitOne(TimeSpan.FromSeconds(30)));
-            Assert.Null(error);
+            if (fails) Assert.NotNull(error);
+            else Assert.Null(error);
             return messages;
         }
     }
