@@ -26,8 +26,12 @@ namespace OnlineInstaller.Tests
             using (var form = Installer.Start())
             {
                 form.GoToFolderPage();
+                // The install page can be done, and the window closed, before Press returns.
+                var installPage = form.Page<Page05>();
+                bool shown = false;
+                installPage.VisibleChanged += (s, e) => shown |= installPage.Visible;
                 form.Page<Page04>().Press("_nextButton");
-                Assert.IsType<Page05>(form.ShownPage());
+                Assert.True(shown);
                 // The installer closes once it has started the setup.
                 Installer.WaitFor(() => form.IsDisposed);
             }
