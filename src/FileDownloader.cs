@@ -380,7 +380,6 @@ namespace OnlineInstaller
                         remoteStream = response.GetResponseStream();
 
                         ProcessResponseStream(remoteStream, ref bytesProcessed, blockFileSize, ref downloadedFile);
-                        if (bytesProcessed < blockFileSize) throw new IOException("The connection closed before the whole part was received.");
                     };
                     // The response is read here, before the file below is written from it.
                     readResponse(request.BeginGetResponse(null, null));
@@ -447,8 +446,6 @@ namespace OnlineInstaller
 
 
                         ProcessResponseStream(remoteStream, ref byteCount, blockFileSize, ref downloadedFile);
-                        // A short part is an error, so it is tried again and never written padded.
-                        if (byteCount < blockFileSize) throw new IOException("The connection closed before the whole part was received.");
 
                         ProgressIncreased(blockFileSize);
 
@@ -504,6 +501,9 @@ namespace OnlineInstaller
 
                 System.Threading.Interlocked.Add(ref bytesProcessed, bytesSize);
             } while (bytesSize > 0);
+
+            // A short part is an error, so it is tried again and never written padded.
+            if (bytesProcessed < blockFileSize) throw new IOException("The connection closed before the whole part was received.");
         }
 
         private void CalcResumedProgress()
