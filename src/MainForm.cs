@@ -59,7 +59,7 @@ namespace OnlineInstaller
             ShowPage(_pageIndex + 1);
         }
 
-        public void MoveToPrevoiusPage()
+        public void MoveToPreviousPage()
         {
             ShowPage(_history.Pop());
         }

@@ -51,7 +51,7 @@ namespace OnlineInstaller
                     (ParentForm as MainForm).MoveToNextPage();
             };
 
-            _backLinkLabel.Click += (s, e) => (ParentForm as MainForm).MoveToPrevoiusPage();
+            _backLinkLabel.Click += (s, e) => (ParentForm as MainForm).MoveToPreviousPage();
 
             _acceptButton.Click += (s, e) => SetAccept(!_accept);
             _acceptLabel.Click += (s, e) => SetAccept(!_accept);

@@ -32,7 +32,7 @@ namespace OnlineInstaller
 
             Load += (s, e) => MainForm.SetButtonProperties(_nextButton);
             _nextButton.Click += (s, e) => (ParentForm as MainForm).MoveToNextPage();
-            _backLinkLabel.Click += (s, e) => (ParentForm as MainForm).MoveToPrevoiusPage();
+            _backLinkLabel.Click += (s, e) => (ParentForm as MainForm).MoveToPreviousPage();
         }
     }
 }

@@ -230,7 +230,7 @@ namespace OnlineInstaller {
             _nextButton.MouseEnter += (s, e) => { _nextButton.BackgroundImage = ImagesResources.OverNext; };
             _nextButton.MouseLeave += (s, e) => { _nextButton.BackgroundImage = ImagesResources.Next; };
             _nextButton.Click += (s, e) => { (this.ParentForm as MainForm).MoveToNextPage(); };
-            _backLinkLabel.Click += (s, e) => { (this.ParentForm as MainForm).MoveToPrevoiusPage(); };
+            _backLinkLabel.Click += (s, e) => { (this.ParentForm as MainForm).MoveToPreviousPage(); };
 
             // Browse setup folder button
             _browseSetupFolderButton.MouseEnter += (s, e) => { _browseSetupFolderButton.BackgroundImage = ImagesResources.OverBrowse; };
