@@ -517,7 +517,7 @@ namespace OnlineInstaller
                     downloadedPartsLength += (part.EndPos - part.BeginPos);
             });
 
-            ProgreesRewrite(downloadedPartsLength);
+            ProgressRewrite(downloadedPartsLength);
         }
 
         private void ProgressIncreased(int blockSize)
@@ -527,7 +527,7 @@ namespace OnlineInstaller
             ProgressBackend();
         }
 
-        private void ProgreesRewrite(int value)
+        private void ProgressRewrite(int value)
         {
             System.Threading.Interlocked.Exchange(ref _downloadProgressLoadedBytes, value);
             ProgressBackend();
@@ -559,29 +559,29 @@ namespace OnlineInstaller
         /// <summary>
         /// обработчик окончания загрузки с общего ресурса
         /// </summary>
-        public delegate void FinishHander(string fileName);
+        public delegate void FinishHandler(string fileName);
 
         // публичное событие
-        public event FinishHander DownloadFileCompleted;
+        public event FinishHandler DownloadFileCompleted;
 
         /// <summary>
         /// обработчик ошибок при загрузки с общего ресурса
         /// </summary>
         /// <param name="downloader"></param>
         /// <param name="exceptionMessage"></param>
-        public delegate void ExceptionHander(FileDownloader downloader, string exceptionMessage);
+        public delegate void ExceptionHandler(FileDownloader downloader, string exceptionMessage);
 
         // публичное событие
-        public event ExceptionHander DownloadException;
+        public event ExceptionHandler DownloadException;
 
         /// <summary>
         /// обработчик информационных сообщений
         /// </summary>
         /// <param name="statusMessage"></param>
-        public delegate void StatusMessageHander(string statusMessage);
+        public delegate void StatusMessageHandler(string statusMessage);
 
         // публичное событие
-        public event StatusMessageHander DownloadStatusMessage;
+        public event StatusMessageHandler DownloadStatusMessage;
 
         /// <summary>
         /// обработчик прогресса загрузки

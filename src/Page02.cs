@@ -255,24 +255,24 @@ namespace OnlineInstaller
         {
             try
             {
-                int currentFistVisibleIndex = _richTextBox.GetCharIndexFromPosition(new Point(0, 0));
+                int currentFirstVisibleIndex = _richTextBox.GetCharIndexFromPosition(new Point(0, 0));
 
                 int ln = _linesCount - 1;
                 for (int i = 0; i < _linesCount - 1; i++)
                 {
-                    if (_lines[i] <= currentFistVisibleIndex && currentFistVisibleIndex < _lines[i + 1])
+                    if (_lines[i] <= currentFirstVisibleIndex && currentFirstVisibleIndex < _lines[i + 1])
                     {
                         ln = i;
                         break;
                     }
                 }
                 
-                currentFistVisibleIndex = _richTextBox.GetCharIndexFromPosition(new Point(_richTextBox.Width, _richTextBox.Height));
+                currentFirstVisibleIndex = _richTextBox.GetCharIndexFromPosition(new Point(_richTextBox.Width, _richTextBox.Height));
 
                 int ln1 = _linesCount - 1;
                 for (int i = 0; i < _linesCount - 1; i++)
                 {
-                    if (_lines[i] <= currentFistVisibleIndex && currentFistVisibleIndex < _lines[i + 1])
+                    if (_lines[i] <= currentFirstVisibleIndex && currentFirstVisibleIndex < _lines[i + 1])
                     {
                         ln1 = i;
                         break;

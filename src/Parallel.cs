@@ -81,7 +81,7 @@ namespace OnlineInstaller
         /// <summary>
         /// Delegate used for async invokes
         /// </summary>
-        private delegate void InvokeAsync<T>(IEnumerator<T> enumerator, Action<T> achtion, T item, object syncRoot, int i);
+        private delegate void InvokeAsync<T>(IEnumerator<T> enumerator, Action<T> action, T item, object syncRoot, int i);
 
         /// <summary>
         /// Action invoker

@@ -11,8 +11,8 @@ namespace OnlineInstaller
         private string _userInfo;
         public string CountryCode;
         public string CountryName;
-        public delegate void ExceptionHander(UserGeoLocator geoLocator, string exceptionMessage);
-        public event ExceptionHander GeoException;
+        public delegate void ExceptionHandler(UserGeoLocator geoLocator, string exceptionMessage);
+        public event ExceptionHandler GeoException;
         private static String defaultLanguage = "";
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace OnlineInstaller
             
             try
             {
-                String locatinInfo = String.Empty;
+                String locationInfo = String.Empty;
                 HttpWebResponse response = request.GetResponse() as HttpWebResponse;
                 Stream responseStream = response.GetResponseStream();
                 // This limit covers reading the body only. GetResponse still uses the request's
@@ -52,9 +52,9 @@ namespace OnlineInstaller
                 responseStream.ReadTimeout = 3000;
                 using (StreamReader textReader = new StreamReader(responseStream))
                 {
-                    locatinInfo = textReader.ReadToEnd();
+                    locationInfo = textReader.ReadToEnd();
                 }
-                return locatinInfo;
+                return locationInfo;
 
             }
             catch (Exception )
@@ -72,17 +72,17 @@ namespace OnlineInstaller
             
             try
             {
-                String locatinInfo = String.Empty;
+                String locationInfo = String.Empty;
                 HttpWebResponse response = request.GetResponse() as HttpWebResponse;
                 Stream responseStream = response.GetResponseStream();
                 responseStream.ReadTimeout = 3000;
                 using (StreamReader textReader = new StreamReader(responseStream))
                 {
-                    locatinInfo = textReader.ReadToEnd();
+                    locationInfo = textReader.ReadToEnd();
                 }
                 // The code is lowercased so it matches lowercase comparisons elsewhere. Any
                 // failure returns defaultLanguage.
-                return locatinInfo.ToLower();
+                return locationInfo.ToLower();
 
             }
             catch (Exception )
