@@ -204,7 +204,7 @@ namespace OnlineInstaller
                    string partFileName = part.GetPartFileName();
                    if (!File.Exists(partFileName))
                    {
-                       DownloadFileSync(_fileName, part.GetPartFileName(), part.BeginPos, part.EndPos, 10);
+                       DownloadFileSync(_fileName, partFileName, part.BeginPos, part.EndPos, 10);
                    }
             });
 
@@ -240,16 +240,12 @@ namespace OnlineInstaller
         private System.Collections.Generic.List<PartFileName> GetPartFileList()
         {
             var partFileList = new System.Collections.Generic.List<PartFileName>();
-            for (int var = 0; var < _fileSize; var += _partSize)
+            for (int beginPos = 0; beginPos < _fileSize; beginPos += _partSize)
             {
-                int beginPos = var;
-
-                int endPos = var + _partSize;
+                int endPos = beginPos + _partSize;
                 if (endPos > _fileSize) endPos = _fileSize;
-                
-                string fileName = ResultFileName;
 
-                partFileList.Add(new PartFileName(fileName, beginPos, endPos));
+                partFileList.Add(new PartFileName(ResultFileName, beginPos, endPos));
             }
 
             return partFileList;
@@ -542,10 +538,10 @@ namespace OnlineInstaller
 
             System.Threading.Interlocked.Exchange(ref _downloadProgressPercentage, newProgress);
 
-            int kilObyte = 1024;
-            int megaByte = kilObyte * kilObyte;
-            if ((_downloadProgressLoadedBytes / 1024) < 1024)
-                DownloadStatusMessage("Downloaded " + (downloaded / kilObyte) + " kilobytes from " + _fileSize / kilObyte + ".");
+            int kiloByte = 1024;
+            int megaByte = kiloByte * kiloByte;
+            if ((_downloadProgressLoadedBytes / kiloByte) < kiloByte)
+                DownloadStatusMessage("Downloaded " + (downloaded / kiloByte) + " kilobytes from " + _fileSize / kiloByte + ".");
             else
                 DownloadStatusMessage("Downloaded " + (downloaded / megaByte) + " megabytes from " + _fileSize / megaByte + ".");
 
