@@ -127,8 +127,7 @@ namespace OnlineInstaller {
             // Change flag image - Select new image
             try {
                 // A missing flag resource clears the picture, and any failure keeps the old flag.
-                var img = (System.Drawing.Image)FlagsImagesResources.ResourceManager.GetObject(InstallSettings.Settings.Language);
-                _languagePictureBox.BackgroundImage = img;
+                _languagePictureBox.BackgroundImage = (System.Drawing.Image)FlagsImagesResources.ResourceManager.GetObject(InstallSettings.Settings.Language);
             } catch {}         
         }
 
@@ -170,8 +169,7 @@ namespace OnlineInstaller {
                 try {
                     // Flag resources are named by language code. A missing flag leaves the item
                     // without an image.
-                    var img = (System.Drawing.Image)FlagsImagesResources.ResourceManager.GetObject(_languages.Keys[i]);
-                    toolStripMenuItem.Image = img;
+                    toolStripMenuItem.Image = (System.Drawing.Image)FlagsImagesResources.ResourceManager.GetObject(_languages.Keys[i]);
                 } catch {}
 
                 _contextMenu.Items.Add(toolStripMenuItem);
@@ -180,8 +178,7 @@ namespace OnlineInstaller {
             _languageLabel.Text = _languages[InstallSettings.Settings.Language];
 
             // Change flag image - Select new image
-            var imgflag = (System.Drawing.Image)FlagsImagesResources.ResourceManager.GetObject(InstallSettings.Settings.Language);
-            _languagePictureBox.BackgroundImage = imgflag;
+            _languagePictureBox.BackgroundImage = (System.Drawing.Image)FlagsImagesResources.ResourceManager.GetObject(InstallSettings.Settings.Language);
         }
         #endregion
 
@@ -197,8 +194,7 @@ namespace OnlineInstaller {
             _languageLabel.Text = _languages[InstallSettings.Settings.Language];
 
             // Change flag image - Select new image
-            var imgflag = (System.Drawing.Image)FlagsImagesResources.ResourceManager.GetObject(InstallSettings.Settings.Language);
-            _languagePictureBox.BackgroundImage = imgflag;
+            _languagePictureBox.BackgroundImage = (System.Drawing.Image)FlagsImagesResources.ResourceManager.GetObject(InstallSettings.Settings.Language);
         }
         #endregion
     }

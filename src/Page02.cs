@@ -237,9 +237,7 @@ namespace OnlineInstaller
             // The handler is detached so moving the caret here does not reposition the thumb while
             // it is being dragged or wheeled.
             _richTextBox.SelectionChanged -= OnRichTextBoxSelectionChanged;
-            int selectionStart = _lines[firstShownLine];
-
-            _richTextBox.SelectionStart = selectionStart;
+            _richTextBox.SelectionStart = _lines[firstShownLine];
             _richTextBox.SelectionLength = 0;
             _richTextBox.ScrollToCaret();
 
