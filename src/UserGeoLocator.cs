@@ -13,7 +13,7 @@ namespace OnlineInstaller
         public string CountryName;
         public delegate void ExceptionHandler(UserGeoLocator geoLocator, string exceptionMessage);
         public event ExceptionHandler GeoException;
-        private static String defaultLanguage = "";
+        private static String noAnswer = "";
 
         /// <summary>
         /// The constructor makes two blocking network calls on the calling thread.
@@ -37,7 +37,7 @@ namespace OnlineInstaller
         private String GetUserLocation(string ipAddress)
         {
             // Without an IP, no request is made.
-            if (String.IsNullOrEmpty(ipAddress)) return defaultLanguage;
+            if (String.IsNullOrEmpty(ipAddress)) return noAnswer;
             
             String url = string.Format(ApiUrl, ipAddress);               
             HttpWebRequest request = WebRequest.Create(url) as HttpWebRequest;
@@ -60,7 +60,7 @@ namespace OnlineInstaller
             catch (Exception )
             {
             }
-            return defaultLanguage;
+            return noAnswer;
         }
         /// <summary>
         /// Get user country by the tracking service
@@ -81,14 +81,14 @@ namespace OnlineInstaller
                     locationInfo = textReader.ReadToEnd();
                 }
                 // The code is lowercased so it matches lowercase comparisons elsewhere. Any
-                // failure returns defaultLanguage.
+                // failure returns noAnswer.
                 return locationInfo.ToLower();
 
             }
             catch (Exception )
             {
             }
-            return defaultLanguage;
+            return noAnswer;
         }
         /// <summary>
         /// This returns the raw response body, or an empty string on any failure.
